@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BackgroundManager : MonoBehaviour {
+
+	public enum BackgroundTheme { Forest, InstantDungeonLava }
+}
