@@ -99,7 +99,6 @@ namespace UnityEngine
     {
         public static bool GetMouseButtonDown(int button) => button == 0 && HostLoop._mouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && HostLoop._mouseUp;
-        public static bool GetMouseButton(int button) => button == 0 && HostLoop._mouseHeld;
     }
 
     // Kept in memory for the run.

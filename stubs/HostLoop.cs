@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1 / 30f;
         internal static int _frame;
-        internal static bool _mouseHeld, _mouseDown, _mouseUp;
+        internal static bool _mouseDown, _mouseUp;
         static readonly List<MonoBehaviour> _behaviours = new List<MonoBehaviour>();
         static readonly List<(MonoBehaviour owner, IEnumerator routine, float due, int frame)> _routines = new List<(MonoBehaviour, IEnumerator, float, int)>();
         static readonly List<(Object obj, float due)> _destroys = new List<(Object, float)>();
@@ -24,7 +24,7 @@ namespace UnityEngine
             _destroys.Clear();
             PlayerPrefs._ints.Clear();
             _frame = 0;
-            _mouseHeld = _mouseDown = _mouseUp = false;
+            _mouseDown = _mouseUp = false;
         }
 
         public static void Step()
@@ -68,12 +68,11 @@ namespace UnityEngine
 
         public static void Press()
         {
-            _mouseHeld = _mouseDown = true;
+            _mouseDown = true;
         }
 
         public static void Release()
         {
-            _mouseHeld = false;
             _mouseUp = true;
         }
 
