@@ -12,10 +12,16 @@ public class PickupEffectTests
         return (T)controller.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controller);
     }
 
+    static void BuildScene()
+    {
+        UnityEngine.Random.InitState(35);
+        Program.BuildScene(GameManager.GameMode.Main);
+    }
+
     [Fact]
     public void CoinsCreditTheirGoldOnArrivalAndShowTheTotal()
     {
-        Program.BuildScene(GameManager.GameMode.Main);
+        BuildScene();
         Program._gold.CreateCoin(100, PlayUIController._sharedInstance._goldText.transform);
         Assert.Equal(40, Pool<GameObject[]>(Program._gold, "_coinObj").Count(coin => coin.activeSelf));
         HostLoop.Run(2);
@@ -23,7 +29,7 @@ public class PickupEffectTests
         Assert.Equal("100", PlayUIController._sharedInstance._goldText.text);
         Assert.DoesNotContain(Pool<GameObject[]>(Program._gold, "_coinObj"), coin => coin.activeSelf);
 
-        Program.BuildScene(GameManager.GameMode.Main);
+        BuildScene();
         Program._gold.CreateCoin(5, PlayUIController._sharedInstance._goldText.transform);
         Assert.Equal(5, Pool<GameObject[]>(Program._gold, "_coinObj").Count(coin => coin.activeSelf));
         HostLoop.Run(2);
@@ -33,7 +39,7 @@ public class PickupEffectTests
     [Fact]
     public void GemsShowTheGameManagersCountOnArrivalAndFreeTheirImages()
     {
-        Program.BuildScene(GameManager.GameMode.Main);
+        BuildScene();
         GameManager._sharedIntance._timeTrialGemCount[1] = 3;
         Program._gem.CreateGem(1, 3, PlayUIController._sharedInstance._timeTrialGemText[1].transform);
         Image[] images = Pool<Image[]>(Program._gem, "_gemImage");
@@ -46,7 +52,7 @@ public class PickupEffectTests
     [Fact]
     public void ObeliskEmissionFollowsTheCosinePulse()
     {
-        Program.BuildScene(GameManager.GameMode.Main);
+        BuildScene();
         for (int frame = 1; frame <= 60; frame++)
         {
             HostLoop.Step();
