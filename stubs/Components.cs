@@ -112,11 +112,14 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // Reads Resources/<path>.prefab beside the program into a template that only Instantiate
-        // brings into the scene. The first line is the root, each later line a child path; three
-        // numbers on a line are its local position, other words name its components' types.
+        static readonly Dictionary<string, Object> _loaded = new Dictionary<string, Object>();
+
+        // Reads Resources/<path>.prefab beside the program, once, into a template that only
+        // Instantiate brings into the scene. The first line is the root, each later line a child
+        // path; three numbers on a line are its local position, other words name its components' types.
         public static Object Load(string path)
         {
+            if (_loaded.TryGetValue(path, out Object loaded)) return loaded;
             GameObject root = null;
             foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".prefab")))
             {
@@ -130,7 +133,7 @@ namespace UnityEngine
                 if (numbers.Length == 3) obj.transform.localPosition = new Vector3(numbers[0], numbers[1], numbers[2]);
                 foreach (string type in words.Skip(1).Where(w => Number(w) == null)) obj.AddComponent(FindType(type));
             }
-            return root;
+            return _loaded[path] = root;
         }
 
         static float? Number(string word) =>
