@@ -292,10 +292,11 @@ public class BossStageController : MonoBehaviour {
 			_attack3xUpTileTransform = null;
 			_healTileTransform = null;
 
-			// Up to ten safe tiles per turn; with 7 tiles left, all 7 are taken.
+			// Up to ten safe tiles per turn; with 7 tiles left, at most those 7 are taken.
 			int randomCount = _floorList.Count >= 10 ? 10 : _floorList.Count;
 
-			for (int i = 0; i < randomCount; i++)
+			List<GameObject> nearFloorList = new List<GameObject>();
+			for (int i = 0; i < randomCount && _floorList.Count > 0; i++)
 			{
 				//타일 수가 많아질수록 Player, Boss 근처(플레이어가 바라보는 방향)의 타일을 선택할 확률이 높음.
 				//그런 타일은 플레이 하는데 방해가 되므로 제한함. 따라서 강제로 땅 밑에 타일이 선출되도록 함.
@@ -303,7 +304,8 @@ public class BossStageController : MonoBehaviour {
 				GameObject floor = _floorList[randomTile];
 
 				// Distances ignore the tile's height. A tile within 5 units of the boss or the
-				// player is rejected, and i-- retries the same pick slot with a new random tile.
+				// player is set aside for this turn, and i-- retries the same pick slot with
+				// another tile; the picks stop early when no tile is left to try.
 				if (Vector3.Distance(new Vector3(floor.transform.position.x, 0, floor.transform.position.z), _bossCtrl.transform.position) > 5.0f)
 				{
 					if (Vector3.Distance(new Vector3(floor.transform.position.x, 0, floor.transform.position.z), PlayerController._sharedInstance.transform.position) > 5.0f)
@@ -315,20 +317,26 @@ public class BossStageController : MonoBehaviour {
 					}
 					else
 					{
+						_floorList.Remove(floor);
+						nearFloorList.Add(floor);
 						i--;
 						continue;
 					}
 				}
 				else
 				{
+					_floorList.Remove(floor);
+					nearFloorList.Add(floor);
 					i--;
 					continue;
 				}
 			}
+			_floorList.AddRange(nearFloorList);
 
 			// Indices are drawn without replacement, so the 2x, 3x and heal effects always land on
 			// three different tiles when there are at least three safe tiles. With one safe tile,
-			// only the 2x effect is placed.
+			// only the 2x effect is placed, and with none, no effect is placed.
+			if (_safeFloorList.Count == 0) return;
 			List<int> indexList = new List<int>();
 			for (int i = 0; i < _safeFloorList.Count; i++)
 			{
@@ -400,7 +408,7 @@ public class BossStageController : MonoBehaviour {
 	public void CheckSafeLanding(GameObject go)
 	{
 		Debug.Log ("Check Safe Landing");
-		if (!_isSafeLanding) {
+		if (!_isSafeLanding && _safeFloorList.Contains(go)) {
 			foreach (GameObject safe in _safeFloorList) {
 				if (safe == go) {
 					_isSafeLanding = true;

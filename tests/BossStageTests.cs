@@ -1,6 +1,6 @@
-// The boss stage's jobs, played through the example's scene as the game joins it. Seed 35 gives
+// The boss stage's jobs, played through the example's scene as the game joins it. Seed 2533 gives
 // the floor that these holds were read from: 1.7 s lands on the 3x tile, 1.0 s in the centre hole,
-// 0.5 s on a plain tile, 0.1 s off the grid; then 1.2 s lands on the 3x tile of the next turn.
+// 0.5 s on a plain tile, 0.1 s off the grid; then 1.5 s lands on the 3x tile of the next turn.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -12,7 +12,7 @@ public class BossStageTests
 {
     static BossStageController Begin(GameManager.GameMode mode)
     {
-        UnityEngine.Random.InitState(35);
+        UnityEngine.Random.InitState(2533);
         Program.BuildScene(mode);
         HostLoop.Run(10);
         return BossStageController._sharedInstance;
@@ -62,7 +62,7 @@ public class BossStageTests
     [Fact]
     public void EntranceDropsTheCentrePicksTenSafeTilesAndOpensInput()
     {
-        UnityEngine.Random.InitState(35);
+        UnityEngine.Random.InitState(2533);
         Program.BuildScene(GameManager.GameMode.Main);
         HostLoop.Step();
         BossStageController stage = BossStageController._sharedInstance;
@@ -133,7 +133,7 @@ public class BossStageTests
         Vector3 portal = Program._portalTile._monsterObj.transform.position;
         Hold(1.7f);
         HostLoop.Run(10);
-        Hold(1.2f);
+        Hold(1.5f);
         HostLoop.Run(20);
         PlayerController player = PlayerController._sharedInstance;
         Assert.Equal(new[] { TargetTileController.ChestType.Large }, player._earnedChestList);
@@ -148,7 +148,7 @@ public class BossStageTests
         Begin(GameManager.GameMode.InstantDungeon);
         Hold(1.7f);
         HostLoop.Run(10);
-        Hold(1.2f);
+        Hold(1.5f);
         HostLoop.Run(20);
         Assert.Equal(new[] { TargetTileController.ChestType.Great }, PlayerController._sharedInstance._earnedChestList);
         Assert.Equal(1, PlayerPrefs.GetInt("RiverOfFlame_Clear"));
