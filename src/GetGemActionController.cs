@@ -24,7 +24,7 @@ public class GetGemActionController : MonoBehaviour {
 
         for (int i = 0; i < _gemImage.Length; i++) {
             if (i > 0) {
-                GameObject obj = Instantiate(_gemImage[0].gameObject) as GameObject;
+                GameObject obj = Instantiate(_gemImage[0].gameObject);
                 _gemImage[i] = obj.GetComponent<Image>();
                 _gemImage[i].transform.SetParent(transform);
 
