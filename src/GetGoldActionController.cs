@@ -54,7 +54,7 @@ public class GetGoldActionController : MonoBehaviour {
             _coinObj[i].transform.localPosition = Vector3.zero;
             _coinObj[i].transform.localRotation = Random.rotation;
 
-            if (count > 40 && i == countToGo - 1) {
+            if (count > _coinObj.Length && i == countToGo - 1) {
                 StartCoroutine(ArcActionCoroutine(_coinObj[i], 0.5f + Random.value * 0.5f, 5f + Random.Range(0f, 10f), 80 + Random.Range(0, 20), count - countToGo + 1));
             }
             else {
