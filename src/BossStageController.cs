@@ -96,10 +96,10 @@ public class BossStageController : MonoBehaviour {
 		// Cleared first so that both branches below fill it with exactly 64 tiles in row-major
 		// order, where index = row * 8 + col.
 		_floorList.Clear();
-		string th = theme.ToString();
+		string themeName = theme.ToString();
 
 		if (_centerAnchor == null) {
-			GameObject anchor = (GameObject)Instantiate(Resources.Load("Prefab/Background/" + th + "/BossStage/BossStageFloorAnchor"));
+			GameObject anchor = (GameObject)Instantiate(Resources.Load("Prefab/Background/" + themeName + "/BossStage/BossStageFloorAnchor"));
 			anchor.transform.parent = transform;
 			if (theme == BackgroundManager.BackgroundTheme.InstantDungeonLava) {
 				transform.position = new Vector3 (-0.5f, 0.1f, 280);
@@ -156,7 +156,7 @@ public class BossStageController : MonoBehaviour {
 		// the edge of the grid.
 		if (_bossCtrl == null)
 		{
-			GameObject boss = (GameObject)Instantiate(Resources.Load("Prefab/Enemy/" + th + "/Minotaurs"));
+			GameObject boss = (GameObject)Instantiate(Resources.Load("Prefab/Enemy/" + themeName + "/Minotaurs"));
 			_bossCtrl = boss.GetComponent<BossController>();
 			_bossCtrl.transform.parent = transform;
 		}
